@@ -64,7 +64,7 @@ public class GamePlayDesign : MonoBehaviour {
 		fuelNeedle.transform.localEulerAngles = new Vector3 (0, 0, RCC_CarControllerV3.fuelValue);
 
 		// Update runs every frame, so this schedules a new Invoke each frame until the fail panel
-		// shows; the activeSelf check in InvokeLevelfail keeps the panel from being shown twice.
+		// shows; InvokeLevelfail shows it once, and only while the tank is empty and not complete.
 		if (RCC_CarControllerV3.fuelValue >= 110 && !LevelFailPanel.activeSelf) {
 			Invoke ("Levelfail", 5f);
 		}
@@ -155,6 +155,7 @@ public class GamePlayDesign : MonoBehaviour {
 	}
 
 	public void LevelComplete(){
+		CancelInvoke();
 		Invoke("InvokeLevelComplete" , 1f);
 	}
 
@@ -177,7 +178,7 @@ public class GamePlayDesign : MonoBehaviour {
 	}
 
 	public void InvokeLevelfail(){
-		if(!LevelFailPanel.activeSelf){
+		if(!LevelFailPanel.activeSelf && !LevelCompletePanel.activeSelf && RCC_CarControllerV3.fuelValue >= 110){
 			HUD.SetActive(false);
 			LevelFailPanel.SetActive(true);
 			AdsManager.Instance.ShowHeyzappUnityAndAdmob();

@@ -21,6 +21,7 @@ namespace UnityEngine {
 		// Pending Invoke calls: the host runs each once scaled game time reaches its due time.
 		public static List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)> ();
 		public void Invoke (string methodName, float time) { invokes.Add ((this, methodName, Time.time + time)); }
+		public void CancelInvoke () { invokes.RemoveAll (i => i.target == this); }
 	}
 
 	public class StateMachineBehaviour {

@@ -96,8 +96,8 @@ public class JobTests {
 	[Fact]
 	public void RefillEasesToFullOnlyWhenNotFull () {
 		Assert.Contains ("FuelRefill", Run ("Fuel 0", "LevelSelect 2", "ButtonsControl fuelRefil"));
-		Assert.Contains ("ui=HUD,FuelNeedle,Controls", Run ("ButtonsControl home", "Fuel 60", "LevelSelect 2", "ButtonsControl fuelRefil"));
-		Assert.Contains ("fuel=0.0 ", Run ("wait 4.1"));
+		Assert.Contains ("ui=HUD,FuelNeedle,Controls", Run ("ButtonsControl home", "Fuel 110", "LevelSelect 2", "wait 5.5", "ButtonsControl fuelRefil"));
+		Assert.Matches ("=HUD.*fuel=0.0 ", Run ("wait 4.7"));
 	}
 
 	[Fact]
@@ -131,8 +131,8 @@ public class JobTests {
 	[Fact]
 	public void ProgressIsNeverLoweredAndLevelElevenNeverWrites () {
 		PlayerPrefs.SetInt ("levels", 5);
-		Assert.Contains ("ui=CompletePanel music=0 levels=5 ", Run ("Fuel 50", "LevelSelect 3", "ButtonsControl carWashExit", "wait 1.5"));
+		Assert.Contains ("ui=CompletePanel music=0 levels=5 ", Run ("Fuel 110", "LevelSelect 3", "wait 5.5", "ButtonsControl carWashExit", "wait 1.5"));
 		PlayerPrefs.SetInt ("levels", 10);
-		Assert.Contains ("ui=CompletePanel music=0 levels=10 ", Run ("ButtonsControl home", "LevelSelect 11", "ButtonsControl carWashExit", "wait 1.5"));
+		Assert.Contains ("ui=CompletePanel music=0 levels=10 ", Run ("ButtonsControl home", "LevelSelect 11", "ButtonsControl carWashExit", "wait 7"));
 	}
 }
