@@ -16,7 +16,7 @@ public class LevelSelection : MonoBehaviour {
 
 		// The loop runs from 0 to the saved "levels" value inclusive, so with levels = 2 the first
 		// three buttons are unlocked, and a fresh save still unlocks the first one.
-		for (int i = 0; i <= (PlayerPrefs.GetInt ("levels")+ 2)-2; i++) {                //Because we are getting scene index in  PlayerPrefs.GetInt ("levels")
+		for (int i = 0; i <= PlayerPrefs.GetInt ("levels"); i++) {
 			levelPanel.transform.GetChild (i).GetComponent<Button> ().interactable = true ;
 		}
 		
